@@ -1,0 +1,11 @@
+namespace Lucid0
+{
+    /// <summary>
+    /// What a ghost body collides with.
+    /// </summary>
+    public enum GhostType
+    {
+        CollideWithWalls,
+        CollideWithEverything
+    }
+}
