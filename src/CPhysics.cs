@@ -13,7 +13,6 @@ using FarseerPhysics.Common.Decomposition;
 
 using FarseerPhysics.Collision;
 using FarseerPhysics.Collision.Shapes;
-using FarseerPhysics.DebugViews;
 
 namespace Lucid0
 {

@@ -15,6 +15,8 @@ namespace Lucid0
         String parameters;
         Object obj;
 
+        public enum actionType { quit = 0, menu = 1 }
+
         public delegate void Action();
         Action action;
 
@@ -28,10 +30,10 @@ namespace Lucid0
             obj = null;
         }
 
-        public LAction(Game _game, int _id, int _pid, String _parameters, Object _obj)
+        public LAction(Game _game, actionType _id, int _pid, String _parameters, Object _obj)
         {
             game = _game;
-            id = _id;
+            id = (int)_id;
             pid = _pid;
             parameters = _parameters;
             obj = _obj;

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -42,9 +41,6 @@ namespace Lucid0
         {
             graphics = new GraphicsDeviceManager(this);
             this.Content.RootDirectory = "Content";
-            // Created in the constructor, not in Initialize, so it exists before any component
-            // initializes.
-            levelHandler = new LevelHandler(this);
             graphics.IsFullScreen = false;
             // 800x600 windowed is only the start value; Update overwrites it from settings every
             // frame.
@@ -68,6 +64,9 @@ namespace Lucid0
             physics = new Physics();
             scene = new Scene(this);
             settings = new GameSettings(this);
+            // Created once the graphics device exists, since its menus load fonts at once, and
+            // before base.Initialize, so the main menu it adds is initialized with the rest.
+            levelHandler = new LevelHandler(this);
             // Physics, Scene and settings are built before base.Initialize, because that call
             // initializes the components that use them.
             base.Initialize();

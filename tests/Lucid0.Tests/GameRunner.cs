@@ -1,0 +1,59 @@
+using System;
+using System.Reflection;
+using Lucid0;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Lucid0.Tests
+{
+    /// <summary>
+    /// Runs the real game headless (under Xvfb, OpenAL's null output) frame by frame.
+    /// </summary>
+    public sealed class GameRunner : IDisposable
+    {
+        public LucidGame Game { get; private set; }
+
+        public GameRunner()
+        {
+            Environment.CurrentDirectory = AppContext.BaseDirectory;
+            Game = new LucidGame();
+            Game.RunOneFrame();
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Game.RunOneFrame();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+
+        /// <summary>Reads a private field of the game's own classes.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        /// <summary>Calls a private method of the game's own classes.</summary>
+        public static object Call(object owner, string name, params object[] args)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                MethodInfo method = type.GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (method != null)
+                    return method.Invoke(owner, args);
+            }
+            throw new MissingMethodException(owner.GetType().Name, name);
+        }
+    }
+}
