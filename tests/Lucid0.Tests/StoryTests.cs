@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Lucid0.Tests
+{
+    public class StoryTests
+    {
+        [Fact]
+        public void LevelOneStartsStoryThatTypesAndWrapsLinesAndMovesToNextScreen()
+        {
+            using (var runner = new GameRunner())
+            {
+                EMenu eMenu = (EMenu)runner.Game.Components.OfType<Menu>().Single().Entities.Single();
+                GameRunner.Field<LMenu>(eMenu, "lMenu1").DoAction();
+                GameRunner.Field<LMenu>(eMenu, "lMenu2").DoAction();
+                runner.Frames(1);
+
+                Story1 story = runner.Game.Components.OfType<Story1>().Single();
+                Assert.Empty(runner.Game.Components.OfType<Menu>());
+                EStoryScreen screen = (EStoryScreen)story.Entities.Single();
+                List<CSprite> sprites = GameRunner.Field<List<CSprite>>(screen, "cSprites");
+                List<CText> rows = GameRunner.Field<List<CText>>(screen, "textRows");
+                Assert.True(sprites[0].Visible);
+                Assert.False(sprites[1].Visible);
+
+                runner.Frames(3);
+                int typed = rows[0].Text.Length;
+                Assert.InRange(typed, 1, 10);
+                Assert.StartsWith(rows[0].Text, "Doktor: Dobrý večer.");
+                runner.Frames(80);
+                Assert.Equal("Doktor: Dobrý večer. Posaďte se, prosím, a řekněte mi, jak jste spal.", rows[0].Text);
+
+                // Space: the long second line wraps at a space into the second row.
+                GameRunner.Call(screen, "next");
+                runner.Frames(200);
+                Assert.EndsWith(" ", rows[0].Text);
+                Assert.NotEmpty(rows[1].Text);
+                Assert.Empty(rows[2].Text);
+
+                GameRunner.Call(screen, "next");
+                GameRunner.Call(screen, "next");
+                Assert.False(sprites[0].Visible);
+                Assert.True(sprites[1].Visible);
+                runner.Frames(5);
+                Assert.NotEmpty(rows[0].Text);
+                Assert.StartsWith(rows[0].Text, "Lucid: Jsem na střeše");
+            }
+        }
+    }
+}
