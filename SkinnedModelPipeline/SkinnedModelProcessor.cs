@@ -19,6 +19,11 @@ namespace SkinnedModelPipeline
         /// <summary>Bones the SkinnedModel effect's Bones array holds.</summary>
         const int MaxBones = 58;
 
+        /// <summary>The SkinnedModel effect, relative to the model files in Content/Models.</summary>
+        const string SkinnedEffect = "../SkinnedModel.glfx";
+
+        ContentIdentity modelIdentity;
+
         public override ModelContent Process(NodeContent input, ContentProcessorContext context)
         {
             BoneContent skeleton = MeshHelper.FindSkeleton(input);
@@ -48,9 +53,34 @@ namespace SkinnedModelPipeline
             Dictionary<string, AnimationClip> animationClips =
                 processAnimations(skeleton.Animations, bones, input.Identity);
 
+            modelIdentity = input.Identity;
             ModelContent model = base.Process(input, context);
             model.Tag = new SkinningData(animationClips, bindPose, inverseBindPose, skeletonHierarchy);
             return model;
+        }
+
+        /// <summary>
+        /// Every material becomes the SkinnedModel effect, with the material's texture where it
+        /// has one.
+        /// </summary>
+        protected override MaterialContent ConvertMaterial(MaterialContent material, ContentProcessorContext context)
+        {
+            EffectMaterialContent skinnedMaterial = new EffectMaterialContent();
+            skinnedMaterial.Name = material.Name;
+            skinnedMaterial.Identity = material.Identity;
+            skinnedMaterial.Effect = new ExternalReference<EffectContent>(SkinnedEffect, modelIdentity);
+            ExternalReference<TextureContent> texture;
+            if (material.Textures.TryGetValue("Texture", out texture))
+                skinnedMaterial.Textures.Add("Texture", texture);
+
+            SkinnedModelMaterialProcessor processor = new SkinnedModelMaterialProcessor();
+            processor.ColorKeyColor = ColorKeyColor;
+            processor.ColorKeyEnabled = ColorKeyEnabled;
+            processor.GenerateMipmaps = GenerateMipmaps;
+            processor.PremultiplyTextureAlpha = PremultiplyTextureAlpha;
+            processor.ResizeTexturesToPowerOfTwo = ResizeTexturesToPowerOfTwo;
+            processor.TextureFormat = TextureFormat;
+            return context.Convert<MaterialContent, MaterialContent>(skinnedMaterial, processor);
         }
 
         static void flattenTransforms(NodeContent node, BoneContent skeleton)
