@@ -104,7 +104,8 @@ namespace Lucid0
 
         public override void Update(GameTime gameTime)
         {
-            if (ghostType == GhostType.CollideWithEverything)
+            // A ghost that died during this frame's step has no body left.
+            if (ghostType == GhostType.CollideWithEverything && body != null)
             {
                 // Ghosts that collide with everything also turn back outside x = ±9.
                 if (body.Position.X > 9f || body.Position.X < -9f)
