@@ -19,11 +19,13 @@ namespace Lucid0
         public delegate void triggerDelegate(object sender, object Args);
 
         /// <summary>
-        /// Only pending triggers are dropped; subscriptions stay.
+        /// Pending triggers and subscriptions are dropped, so a previous level's entities no longer
+        /// receive the new level's triggers.
         /// </summary>
         public static void ClearTriggerHandler()
         {
             triggersToFire.Clear();
+            triggerEvents.Clear();
         }
 
         public static void Subscribe(TriggerType type, triggerDelegate method)

@@ -17,6 +17,8 @@ namespace Lucid0.Tests
         public GameRunner()
         {
             Environment.CurrentDirectory = AppContext.BaseDirectory;
+            // A new game starts with no level's subscriptions, as a level start leaves it.
+            TriggerHandler.ClearTriggerHandler();
             Game = new LucidGame();
             Game.RunOneFrame();
         }
