@@ -32,6 +32,14 @@ namespace Lucid0
             activeMenu = menu;
         }
 
+        public override void Initialize()
+        {
+            // Runs each time the menu is added to the game, so a key still held from the screen
+            // before, like the Enter that opened this menu, is not read as a new press.
+            prevKeyboardState = Keyboard.GetState();
+            base.Initialize();
+        }
+
         protected override void LoadContent()
         {
 
