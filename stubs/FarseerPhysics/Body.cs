@@ -152,11 +152,6 @@ namespace FarseerPhysics.Dynamics
         public Vector2 LinearVelocity
         {
             get { return velocity; }
-            set
-            {
-                if (bodyType != BodyType.Static)
-                    velocity = value;
-            }
         }
 
         /// <summary>

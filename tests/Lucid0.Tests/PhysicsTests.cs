@@ -39,9 +39,22 @@ namespace Lucid0.Tests
             return physics;
         }
 
-        static CBlockPhysics floor(GameRunner runner, float y = 0)
+        /// <summary>Registers the entity's components with the game, as Level.ActiveEntities does.</summary>
+        static T join<T>(GameRunner runner, T entity) where T : Entity
         {
-            return add(runner, new CBlockPhysics(new VerticesRectangle(20, 0.2f).Vertices, BodyType.Static, runner.Game), 0, y);
+            foreach (IGameComponent component in entity.Components)
+                runner.Game.Components.Add(component);
+            return entity;
+        }
+
+        static Body bodyOf(Entity entity)
+        {
+            return GameRunner.Field<CBlockPhysics>(entity, "physics").Body;
+        }
+
+        static void floor(GameRunner runner, float y = 0)
+        {
+            join(runner, new EPlatformWithPhysics("platform_test", new Vector2(0, y), 0, new Vector3(20, 0.2f, 1), new VerticesRectangle(20, 0.2f).Vertices, BodyType.Static, "floor", runner.Game));
         }
 
         /// <summary>The player as EPlayer builds it; standing on the floor its body is at y 1.26.</summary>
@@ -59,11 +72,11 @@ namespace Lucid0.Tests
             using (GameRunner runner = start())
             {
                 floor(runner);
-                CBlockPhysics box = add(runner, new CBlockPhysics(new VerticesRectangle(1.5f, 1.5f).Vertices, BodyType.Dynamic, runner.Game, 1f), 0, 3);
+                Body box = bodyOf(join(runner, new EModelWithPhysics("box", new Vector2(0, 3), 0, new Vector3(1.5f, 1.5f, 1), new VerticesRectangle(1.5f, 1.5f).Vertices, BodyType.Dynamic, "box1", runner.Game, 1)));
                 runner.Frames(90);
-                Assert.InRange(box.Body.Position.Y, 0.83f, 0.851f);
-                Assert.InRange(box.Body.LinearVelocity.Length(), 0f, 0.01f);
-                Assert.InRange(Math.Abs(box.Body.Rotation), 0f, 0.001f);
+                Assert.InRange(box.Position.Y, 0.83f, 0.851f);
+                Assert.InRange(box.LinearVelocity.Length(), 0f, 0.01f);
+                Assert.InRange(Math.Abs(box.Rotation), 0f, 0.001f);
             }
         }
 
@@ -148,26 +161,24 @@ namespace Lucid0.Tests
         {
             using (GameRunner runner = start())
             {
-                add(runner, new CBlockPhysics(new VerticesRectangle(0.2f, 4f).Vertices, BodyType.Static, runner.Game), -2, 3);
-                CGhostPhysics ghost = new CGhostPhysics(ghostOutline(), BodyType.Dynamic, GhostType.CollideWithEverything, runner.Game);
-                int deaths = 0;
-                // As EGhost1.death: the body is destroyed inside its own collision handler.
-                ghost.Death = () => { deaths++; runner.Game.Components.Remove(ghost); ghost.Destroy(); };
-                Body body = add(runner, ghost, 0, 3).Body;
-                Assert.True(ghost.IsLeftDirection);
+                join(runner, new EPlatformWithPhysics("platform_test", new Vector2(-2, 3), 0, new Vector3(0.2f, 4, 1), new VerticesRectangle(0.2f, 4f).Vertices, BodyType.Static, "wall", runner.Game));
+                EGhost1 ghost = join(runner, new EGhost1(new PhysPosition(0, 3, 0), "ghost", GhostType.CollideWithEverything, runner.Game));
+                CGhostPhysics physics = GameRunner.Field<CGhostPhysics>(ghost, "cGhostPhysics");
+                Body body = physics.Body;
+                Assert.True(physics.IsLeftDirection);
                 runner.Frames(60);
-                Assert.False(ghost.IsLeftDirection);
+                Assert.False(physics.IsLeftDirection);
                 Assert.True(body.LinearVelocity.X > 0);
                 Assert.InRange(body.Position.Y, 2.99f, 3.01f);
-                Assert.Equal(0, deaths);
+                Assert.True(ghost.IsActive);
 
-                CBlockPhysics rock = add(runner, new CBlockPhysics(new VerticesRectangle(0.4f, 0.4f).Vertices, BodyType.Dynamic, runner.Game), 6, 3);
-                rock.Body.LinearVelocity = new Vector2(-20, 0);
+                Body rock = bodyOf(join(runner, new EModelWithPhysics("crate", new Vector2(6, 3), 0, new Vector3(0.4f, 0.4f, 1), new VerticesRectangle(0.4f, 0.4f).Vertices, BodyType.Dynamic, "rock", runner.Game)));
+                rock.ApplyLinearImpulse(new Vector2(-20 * 0.16f, 0));
                 runner.Frames(20);
-                Assert.Equal(1, deaths);
+                Assert.False(ghost.IsActive);
                 Assert.True(body.IsDisposed);
                 Assert.DoesNotContain(body, runner.Game.Physics.World.BodyList);
-                Assert.True(rock.Body.LinearVelocity.X < -19.9f, "a sensor ghost does not slow the rock");
+                Assert.True(rock.LinearVelocity.X < -19.9f, "a sensor ghost does not slow the rock");
             }
         }
 
@@ -176,15 +187,15 @@ namespace Lucid0.Tests
         {
             using (GameRunner runner = start())
             {
-                CBlockPhysics platform = add(runner, new CBlockPhysics(new VerticesRectangle(2.4f, 0.1f).Vertices, BodyType.Dynamic, runner.Game, new Vector2(1, 0), 2f, 80f), 0, 5);
+                Body platform = bodyOf(join(runner, new EPlatformWithPhysics("platform_test", new Vector2(0, 5), 0, new Vector3(2.4f, 0.1f, 1), new VerticesRectangle(2.4f, 0.1f).Vertices, new Vector2(1, 0), 2f, 80f, "shelf", runner.Game)));
                 float farthest = 0, back = 1;
                 for (int i = 0; i < 60; i++)
                 {
                     runner.Frames(1);
-                    farthest = Math.Max(farthest, platform.Body.Position.X);
+                    farthest = Math.Max(farthest, platform.Position.X);
                     if (farthest > 0.99f)
-                        back = Math.Min(back, platform.Body.Position.X);
-                    Assert.InRange(platform.Body.Position.Y, 4.999f, 5.001f);
+                        back = Math.Min(back, platform.Position.X);
+                    Assert.InRange(platform.Position.Y, 4.999f, 5.001f);
                 }
                 Assert.InRange(farthest, 0.99f, 1.001f);
                 Assert.InRange(back, -0.001f, 0.2f);
