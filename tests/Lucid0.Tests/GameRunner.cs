@@ -19,6 +19,8 @@ namespace Lucid0.Tests
             Environment.CurrentDirectory = AppContext.BaseDirectory;
             // A new game starts with no level's subscriptions, as a level start leaves it.
             TriggerHandler.ClearTriggerHandler();
+            // ModelManager's cache is static: models an earlier game loaded died with its device.
+            ((System.Collections.IDictionary)typeof(ModelManager).GetField("models", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
             Game = new LucidGame();
             Game.RunOneFrame();
         }

@@ -19,7 +19,7 @@ namespace Lucid0.Tests
 
                 death.Trigger(new Vector2(0, 0));
                 Vector2 start = effect.Particles[0].Position;
-                death.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.5)));
+                death.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.25)));
                 runner.Frames(1);
 
                 Assert.Equal(effect.ReleaseQuantity, effect.Particles.Count);
