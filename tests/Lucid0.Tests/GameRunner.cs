@@ -33,6 +33,8 @@ namespace Lucid0.Tests
 
         public void Dispose()
         {
+            // A song still playing keeps its OpenAL source busy for the next game's song.
+            Microsoft.Xna.Framework.Media.MediaPlayer.Stop();
             Game.Dispose();
         }
 
