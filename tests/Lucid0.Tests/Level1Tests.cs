@@ -198,13 +198,13 @@ namespace Lucid0.Tests
                 for (int i = 0; i < 120 && !GameRunner.Field<bool>(generator, "isGenerating"); i++)
                     runner.Frames(1);
                 Assert.True(GameRunner.Field<bool>(generator, "isGenerating"));
-                runner.Frames(40);
-                Assert.InRange(GameRunner.Field<List<Entity>>(generator, "boxes").Count, 2, 3);
+                runner.Frames(2);
+                Assert.NotEmpty(GameRunner.Field<List<Entity>>(generator, "boxes"));
             }
         }
 
         [Fact]
-        public void BoxGeneratorStopsAtItsLimit()
+        public void BoxGeneratorDropsEveryIntervalUpToItsLimit()
         {
             using (var runner = new GameRunner())
             {
@@ -212,9 +212,13 @@ namespace Lucid0.Tests
                 EBoxGenerator generator = new EBoxGenerator("crate", new Position(0, -15, 0), 500, 1, 1, new Vector2(17, 0.1f), "boxgenerator", runner.Game, 2);
                 TriggerHandler.Broadcast(new Trigger(null, TriggerType.StartBoxGenerating, null));
                 TriggerHandler.FireTriggers();
-                for (int i = 0; i < 4; i++)
-                    generator.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(501)));
-                Assert.Equal(2, GameRunner.Field<List<Entity>>(generator, "boxes").Count);
+                List<int> counts = new List<int>();
+                for (int i = 0; i < 6; i++)
+                {
+                    generator.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(300)));
+                    counts.Add(GameRunner.Field<List<Entity>>(generator, "boxes").Count);
+                }
+                Assert.Equal(new[] { 0, 1, 1, 2, 2, 2 }, counts);
                 Assert.False(GameRunner.Field<bool>(generator, "isGenerating"));
             }
         }
