@@ -47,7 +47,8 @@ namespace Lucid0
         protected override void UnloadContent()
         {
             spriteBatch.Dispose();
-            texture.Dispose();
+            // The texture stays: the content manager shares it with every other user of the asset,
+            // and a sprite of a finished level is unloaded whenever it is collected.
             base.UnloadContent();
         }
 

@@ -1,28 +1,32 @@
+using System;
 using System.Linq;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace Lucid0.Tests
 {
     public class LevelOneStartTests
     {
+        /// <summary>Starts the story from the main menu and spaces through all its lines.</summary>
+        static void playStory(GameRunner runner)
+        {
+            EMenu eMenu = (EMenu)runner.Game.Components.OfType<Menu>().Single().Entities.Single();
+            GameRunner.Field<LMenu>(eMenu, "lMenu1").DoAction();
+            GameRunner.Field<LMenu>(eMenu, "lMenu2").DoAction();
+            runner.Frames(1);
+            EStoryScreen screen = (EStoryScreen)runner.Game.Components.OfType<Story1>().Single().Entities.Single();
+            for (int i = 0; i < 50 && !runner.Game.Components.OfType<Level1>().Any(); i++)
+                GameRunner.Call(screen, "next");
+        }
+
         [Fact]
         public void StoryEndStartsLevelOneThatLoadsAndRuns()
         {
             using (var runner = new GameRunner())
             {
-                EMenu eMenu = (EMenu)runner.Game.Components.OfType<Menu>().Single().Entities.Single();
-                GameRunner.Field<LMenu>(eMenu, "lMenu1").DoAction();
-                GameRunner.Field<LMenu>(eMenu, "lMenu2").DoAction();
-                runner.Frames(1);
-                Story1 story = runner.Game.Components.OfType<Story1>().Single();
-                EStoryScreen screen = (EStoryScreen)story.Entities.Single();
-
-                // Space through every dialogue line of both screens.
-                for (int i = 0; i < 50 && !runner.Game.Components.OfType<Level1>().Any(); i++)
-                    GameRunner.Call(screen, "next");
-
+                playStory(runner);
                 Level1 level = runner.Game.Components.OfType<Level1>().Single();
-                Assert.DoesNotContain(story, runner.Game.Components);
+                Assert.Empty(runner.Game.Components.OfType<Story1>());
                 Assert.Equal(5, level.Entities.OfType<EGhost1>().Count());
                 Assert.Equal(6, level.Entities.OfType<EBear>().Count());
                 Assert.Single(level.Entities.OfType<EZombie>());
@@ -32,6 +36,11 @@ namespace Lucid0.Tests
                 float startY = player.GetPosition().Y;
                 runner.Frames(60);
                 Assert.InRange(player.GetPosition().Y, 28f, startY - 1f);
+
+                // Collected story sprites leave the shared screen texture to the wake-up menu.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.False(runner.Game.Content.Load<Texture2D>("Textures/screens/lucid").IsDisposed);
             }
         }
     }
