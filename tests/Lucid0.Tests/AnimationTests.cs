@@ -8,18 +8,6 @@ namespace Lucid0.Tests
 {
     public class AnimationTests
     {
-        /// <summary>
-        /// Registers the entity's components with the game, as a level does; death effects play
-        /// no part here.
-        /// </summary>
-        static void join(GameRunner runner, Entity entity)
-        {
-            foreach (IGameComponent component in entity.Components)
-                if (!(component is CParticleEffect))
-                    runner.Game.Components.Add(component);
-            runner.Frames(1);
-        }
-
         /// <summary>Updates the model, as the game does each frame, just past the clip's end.</summary>
         static void passEnd(CAnimatedModel model, int clip)
         {
@@ -39,7 +27,8 @@ namespace Lucid0.Tests
             {
                 runner.Game.Physics.Initialize(new Vector2(0, -9.8f));
                 EPlayer player = new EPlayer("player", runner.Game);
-                join(runner, player);
+                runner.Join(player);
+                runner.Frames(1);
                 CAnimatedModel model = GameRunner.Field<CAnimatedModel>(player, "cAnimatedModel");
 
                 model.StartAnimation((int)Animations.IDLE_TO_RUN);
@@ -58,7 +47,8 @@ namespace Lucid0.Tests
             {
                 runner.Game.Physics.Initialize(new Vector2(0, -9.8f));
                 EZombie zombie = new EZombie(new PhysPosition(4, -15, 0), "zombie1", runner.Game);
-                join(runner, zombie);
+                runner.Join(zombie);
+                runner.Frames(1);
                 CAnimatedModel model = GameRunner.Field<CAnimatedModel>(zombie, "cAnimatedModel");
 
                 GameRunner.Call(zombie, "attack");

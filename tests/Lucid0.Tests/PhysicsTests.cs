@@ -39,14 +39,6 @@ namespace Lucid0.Tests
             return physics;
         }
 
-        /// <summary>Registers the entity's components with the game, as Level.ActiveEntities does.</summary>
-        static T join<T>(GameRunner runner, T entity) where T : Entity
-        {
-            foreach (IGameComponent component in entity.Components)
-                runner.Game.Components.Add(component);
-            return entity;
-        }
-
         static Body bodyOf(Entity entity)
         {
             return GameRunner.Field<CBlockPhysics>(entity, "physics").Body;
@@ -54,7 +46,7 @@ namespace Lucid0.Tests
 
         static void floor(GameRunner runner, float y = 0)
         {
-            join(runner, new EPlatformWithPhysics("platform_test", new Vector2(0, y), 0, new Vector3(20, 0.2f, 1), new VerticesRectangle(20, 0.2f).Vertices, BodyType.Static, "floor", runner.Game));
+            runner.Join(new EPlatformWithPhysics("platform_test", new Vector2(0, y), 0, new Vector3(20, 0.2f, 1), new VerticesRectangle(20, 0.2f).Vertices, BodyType.Static, "floor", runner.Game));
         }
 
         /// <summary>The player as EPlayer builds it; standing on the floor its body is at y 1.26.</summary>
@@ -72,7 +64,7 @@ namespace Lucid0.Tests
             using (GameRunner runner = start())
             {
                 floor(runner);
-                Body box = bodyOf(join(runner, new EModelWithPhysics("box", new Vector2(0, 3), 0, new Vector3(1.5f, 1.5f, 1), new VerticesRectangle(1.5f, 1.5f).Vertices, BodyType.Dynamic, "box1", runner.Game, 1)));
+                Body box = bodyOf(runner.Join(new EModelWithPhysics("box", new Vector2(0, 3), 0, new Vector3(1.5f, 1.5f, 1), new VerticesRectangle(1.5f, 1.5f).Vertices, BodyType.Dynamic, "box1", runner.Game, 1)));
                 runner.Frames(90);
                 Assert.InRange(box.Position.Y, 0.83f, 0.851f);
                 Assert.InRange(box.LinearVelocity.Length(), 0f, 0.01f);
@@ -161,8 +153,8 @@ namespace Lucid0.Tests
         {
             using (GameRunner runner = start())
             {
-                join(runner, new EPlatformWithPhysics("platform_test", new Vector2(-2, 3), 0, new Vector3(0.2f, 4, 1), new VerticesRectangle(0.2f, 4f).Vertices, BodyType.Static, "wall", runner.Game));
-                EGhost1 ghost = join(runner, new EGhost1(new PhysPosition(0, 3, 0), "ghost", GhostType.CollideWithEverything, runner.Game));
+                runner.Join(new EPlatformWithPhysics("platform_test", new Vector2(-2, 3), 0, new Vector3(0.2f, 4, 1), new VerticesRectangle(0.2f, 4f).Vertices, BodyType.Static, "wall", runner.Game));
+                EGhost1 ghost = runner.Join(new EGhost1(new PhysPosition(0, 3, 0), "ghost", GhostType.CollideWithEverything, runner.Game));
                 CGhostPhysics physics = GameRunner.Field<CGhostPhysics>(ghost, "cGhostPhysics");
                 Body body = physics.Body;
                 Assert.True(physics.IsLeftDirection);
@@ -172,7 +164,7 @@ namespace Lucid0.Tests
                 Assert.InRange(body.Position.Y, 2.99f, 3.01f);
                 Assert.True(ghost.IsActive);
 
-                Body rock = bodyOf(join(runner, new EModelWithPhysics("crate", new Vector2(6, 3), 0, new Vector3(0.4f, 0.4f, 1), new VerticesRectangle(0.4f, 0.4f).Vertices, BodyType.Dynamic, "rock", runner.Game)));
+                Body rock = bodyOf(runner.Join(new EModelWithPhysics("crate", new Vector2(6, 3), 0, new Vector3(0.4f, 0.4f, 1), new VerticesRectangle(0.4f, 0.4f).Vertices, BodyType.Dynamic, "rock", runner.Game)));
                 rock.ApplyLinearImpulse(new Vector2(-20 * 0.16f, 0));
                 runner.Frames(20);
                 Assert.False(ghost.IsActive);
@@ -187,7 +179,7 @@ namespace Lucid0.Tests
         {
             using (GameRunner runner = start())
             {
-                Body platform = bodyOf(join(runner, new EPlatformWithPhysics("platform_test", new Vector2(0, 5), 0, new Vector3(2.4f, 0.1f, 1), new VerticesRectangle(2.4f, 0.1f).Vertices, new Vector2(1, 0), 2f, 80f, "shelf", runner.Game)));
+                Body platform = bodyOf(runner.Join(new EPlatformWithPhysics("platform_test", new Vector2(0, 5), 0, new Vector3(2.4f, 0.1f, 1), new VerticesRectangle(2.4f, 0.1f).Vertices, new Vector2(1, 0), 2f, 80f, "shelf", runner.Game)));
                 float farthest = 0, back = 1;
                 for (int i = 0; i < 60; i++)
                 {
