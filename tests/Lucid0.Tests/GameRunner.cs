@@ -28,7 +28,11 @@ namespace Lucid0.Tests
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
+            {
+                // One update a frame: time spent loading a level is not caught up in extra updates.
+                Game.ResetElapsedTime();
                 Game.RunOneFrame();
+            }
         }
 
         public void Dispose()
