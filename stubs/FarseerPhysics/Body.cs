@@ -105,7 +105,7 @@ namespace FarseerPhysics.Dynamics
         internal World World;
         internal Vector2 position, localCenter, center, velocity, pushVelocity;
         internal float angle, cos = 1, sin, angularVelocity, pushAngularVelocity, torque;
-        internal float mass, invMass, inertia, invInertia;
+        internal float mass, inertia;
         internal List<Joint> Joints = new List<Joint>();
         internal ContactEdge contactHead;
 
@@ -165,8 +165,6 @@ namespace FarseerPhysics.Dynamics
                     return;
                 inertia *= value / mass;
                 mass = value;
-                invMass = 1 / value;
-                invInertia = inertia > 0 && !fixedRotation ? 1 / inertia : 0;
             }
         }
 
@@ -197,7 +195,6 @@ namespace FarseerPhysics.Dynamics
             set
             {
                 fixedRotation = value;
-                invInertia = inertia > 0 && !value ? 1 / inertia : 0;
                 if (value)
                     angularVelocity = 0;
             }
@@ -228,7 +225,7 @@ namespace FarseerPhysics.Dynamics
         {
             if (bodyType != BodyType.Dynamic)
                 return;
-            velocity += invMass * impulse;
+            velocity += InvMass * impulse;
             Awake = true;
         }
 
@@ -264,9 +261,14 @@ namespace FarseerPhysics.Dynamics
             return position + MathUtils.Rotate(local, cos, sin);
         }
 
+        internal float InvMass { get { return mass > 0 ? 1 / mass : 0; } }
+
+        /// <summary>None for a body that may not turn.</summary>
+        internal float InvInertia { get { return inertia > 0 && !fixedRotation ? 1 / inertia : 0; } }
+
         /// <summary>Inverse mass the solver uses: none for bodies that do not move or sleep.</summary>
-        internal float SolverInvMass { get { return bodyType == BodyType.Dynamic && Awake ? invMass : 0; } }
-        internal float SolverInvInertia { get { return bodyType == BodyType.Dynamic && Awake ? invInertia : 0; } }
+        internal float SolverInvMass { get { return bodyType == BodyType.Dynamic && Awake ? InvMass : 0; } }
+        internal float SolverInvInertia { get { return bodyType == BodyType.Dynamic && Awake ? InvInertia : 0; } }
 
         /// <summary>
         /// Mass, centre of mass and rotational inertia from the fixtures' shapes.
@@ -296,8 +298,6 @@ namespace FarseerPhysics.Dynamics
                 else
                     mass = 1;
             }
-            invMass = mass > 0 ? 1 / mass : 0;
-            invInertia = inertia > 0 && !fixedRotation ? 1 / inertia : 0;
             center = GetWorldPoint(localCenter);
         }
     }

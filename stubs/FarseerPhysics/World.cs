@@ -261,7 +261,7 @@ namespace FarseerPhysics.Dynamics
                 {
                     if (!body.IgnoreGravity)
                         body.velocity += gravity * dt;
-                    body.angularVelocity += body.invInertia * body.torque * dt;
+                    body.angularVelocity += body.InvInertia * body.torque * dt;
                 }
                 body.torque = 0;
             }
