@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Lucid0;
 using Xunit;
@@ -40,6 +41,16 @@ namespace Lucid0.Tests
             // A song still playing keeps its OpenAL source busy for the next game's song.
             Microsoft.Xna.Framework.Media.MediaPlayer.Stop();
             Game.Dispose();
+        }
+
+        /// <summary>Začít hrát, then Level 1, as the main menu runs them; returns the story's screen.</summary>
+        internal EStoryScreen StartStory()
+        {
+            EMenu eMenu = (EMenu)Game.Components.OfType<Menu>().Single().Entities.Single();
+            Field<LMenu>(eMenu, "lMenu1").DoAction();
+            Field<LMenu>(eMenu, "lMenu2").DoAction();
+            Frames(1);
+            return (EStoryScreen)Game.Components.OfType<Story1>().Single().Entities.Single();
         }
 
         /// <summary>Adds the entity's components to the game, as Level.ActiveEntities does.</summary>

@@ -10,11 +10,7 @@ namespace Lucid0.Tests
         /// <summary>Starts the story from the main menu and spaces through all its lines.</summary>
         static void playStory(GameRunner runner)
         {
-            EMenu eMenu = (EMenu)runner.Game.Components.OfType<Menu>().Single().Entities.Single();
-            GameRunner.Field<LMenu>(eMenu, "lMenu1").DoAction();
-            GameRunner.Field<LMenu>(eMenu, "lMenu2").DoAction();
-            runner.Frames(1);
-            EStoryScreen screen = (EStoryScreen)runner.Game.Components.OfType<Story1>().Single().Entities.Single();
+            EStoryScreen screen = runner.StartStory();
             for (int i = 0; i < 50 && !runner.Game.Components.OfType<Level1>().Any(); i++)
                 GameRunner.Call(screen, "next");
         }

@@ -11,14 +11,8 @@ namespace Lucid0.Tests
         {
             using (var runner = new GameRunner())
             {
-                EMenu eMenu = (EMenu)runner.Game.Components.OfType<Menu>().Single().Entities.Single();
-                GameRunner.Field<LMenu>(eMenu, "lMenu1").DoAction();
-                GameRunner.Field<LMenu>(eMenu, "lMenu2").DoAction();
-                runner.Frames(1);
-
-                Story1 story = runner.Game.Components.OfType<Story1>().Single();
+                EStoryScreen screen = runner.StartStory();
                 Assert.Empty(runner.Game.Components.OfType<Menu>());
-                EStoryScreen screen = (EStoryScreen)story.Entities.Single();
                 List<CSprite> sprites = GameRunner.Field<List<CSprite>>(screen, "cSprites");
                 List<CText> rows = GameRunner.Field<List<CText>>(screen, "textRows");
                 Assert.True(sprites[0].Visible);
