@@ -9,7 +9,7 @@ using FarseerPhysics.Dynamics.Joints;
 
 namespace FarseerPhysics.Dynamics
 {
-    public enum BodyType { Static, Kinematic, Dynamic }
+    public enum BodyType { Static, Dynamic }
 
     public delegate void BodyDelegate(Body body);
 

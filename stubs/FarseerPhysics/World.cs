@@ -83,11 +83,7 @@ namespace FarseerPhysics.Dynamics
             foreach (Contact contact in own)
                 if (!contact.Destroyed)
                 {
-                    if (contact.Touching)
-                    {
-                        contact.FixtureA.RaiseSeparation(contact.FixtureB);
-                        contact.FixtureB.RaiseSeparation(contact.FixtureA);
-                    }
+                    separate(contact);
                     destroy(contact);
                 }
             BodyList.Remove(body);
@@ -180,12 +176,7 @@ namespace FarseerPhysics.Dynamics
             foreach (Contact contact in ended)
                 if (!contact.Destroyed)
                 {
-                    if (contact.Touching)
-                    {
-                        contact.FixtureA.RaiseSeparation(contact.FixtureB);
-                        if (!contact.Destroyed)
-                            contact.FixtureB.RaiseSeparation(contact.FixtureA);
-                    }
+                    separate(contact);
                     if (contact.Stamp != stamp)
                         destroy(contact);
                     else
@@ -213,6 +204,16 @@ namespace FarseerPhysics.Dynamics
                 if (!joint.CollideConnected && (joint.BodyA == b || joint.BodyB == b))
                     return false;
             return true;
+        }
+
+        /// <summary>Tells both fixtures of a touching contact that it ends; it stays linked meanwhile.</summary>
+        static void separate(Contact contact)
+        {
+            if (!contact.Touching)
+                return;
+            contact.FixtureA.RaiseSeparation(contact.FixtureB);
+            if (!contact.Destroyed)
+                contact.FixtureB.RaiseSeparation(contact.FixtureA);
         }
 
         void destroy(Contact contact)
@@ -293,7 +294,7 @@ namespace FarseerPhysics.Dynamics
 
             foreach (Body body in BodyList)
             {
-                if ((body.BodyType == BodyType.Dynamic && body.Awake) || body.BodyType == BodyType.Kinematic)
+                if (body.BodyType == BodyType.Dynamic && body.Awake)
                 {
                     body.center += (body.velocity + body.pushVelocity) * dt;
                     body.angle += (body.angularVelocity + body.pushAngularVelocity) * dt;
