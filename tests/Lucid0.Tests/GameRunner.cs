@@ -53,14 +53,6 @@ namespace Lucid0.Tests
             return (EStoryScreen)Game.Components.OfType<Story1>().Single().Entities.Single();
         }
 
-        /// <summary>Adds the entity's components to the game, as Level.ActiveEntities does.</summary>
-        public T Join<T>(T entity) where T : Entity
-        {
-            foreach (Microsoft.Xna.Framework.IGameComponent component in entity.Components)
-                Game.Components.Add(component);
-            return entity;
-        }
-
         /// <summary>Reads a private field of the game's own classes.</summary>
         public static T Field<T>(object owner, string name)
         {

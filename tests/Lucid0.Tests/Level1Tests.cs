@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FarseerPhysics.Dynamics;
+using FarseerPhysics.Dynamics.Joints;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Media;
+using SkinnedModel;
 using Xunit;
 
 namespace Lucid0.Tests
@@ -103,10 +105,11 @@ namespace Lucid0.Tests
             {
                 Level1 level = start(runner);
                 CPlayerPhysics player = playerBody(level);
-                teleport(player, 0, 0.5f);
+                // checkpoint1 lies on the floor at y 15, away from the origin a player wakes at by default.
+                teleport(player, 0, 16.5f);
                 runner.Frames(3);
                 Vector2 checkpoint = GameRunner.Field<Vector2>(entity<EPlayer>(level, "player"), "checkpointPosition");
-                Assert.InRange(checkpoint.Y, 0f, 1f);
+                Assert.InRange(checkpoint.Y, 15.5f, 17f);
 
                 CGhostPhysics ghost = GameRunner.Field<CGhostPhysics>(entity<EGhost1>(level, "ghost4"), "cGhostPhysics");
                 ghost.Body.SetTransform(player.Body.Position, 0);
@@ -204,6 +207,56 @@ namespace Lucid0.Tests
         }
 
         [Fact]
+        public void ZombieAttacksTouchingPlayerHitsHimLateAndWalksAgain()
+        {
+            using (var runner = new GameRunner())
+            {
+                Level1 level = start(runner);
+                EZombie zombie = entity<EZombie>(level, "zombie1");
+                CZombiePhysics physics = GameRunner.Field<CZombiePhysics>(zombie, "cZombiePhysics");
+                CAnimatedModel model = GameRunner.Field<CAnimatedModel>(zombie, "cAnimatedModel");
+                AnimationClip[] clips = GameRunner.Field<AnimationClip[]>(model, "clips");
+                Func<AnimationClip> playing = () => GameRunner.Field<AnimationClip>(GameRunner.Field<AnimationPlayer>(model, "animationPlayer"), "currentClip");
+                // The zombie faces right; its attack sensor reaches the player standing beside it.
+                teleport(physics, -5, -23.6f);
+                teleport(playerBody(level), -3.7f, -23.75f);
+                runner.Frames(10);
+                Assert.Same(clips[2], playing());
+                Assert.Equal(5, hearts(level));
+
+                // The hit comes 1.4 s after the attack starts.
+                runner.Frames(80);
+                Assert.Equal(4, hearts(level));
+
+                // The player gone, the end of ATTACK walks the zombie right again.
+                teleport(playerBody(level), 5, 30);
+                runner.Frames(20);
+                Assert.Same(clips[1], playing());
+                Assert.Equal(-1f, GameRunner.Field<RevoluteJoint>(physics, "revJoint").MotorSpeed);
+            }
+        }
+
+        [Fact]
+        public void MovingShelfTravelsToItsLimitAndTurnsBack()
+        {
+            using (var runner = new GameRunner())
+            {
+                Level1 level = start(runner);
+                Body shelf = GameRunner.Field<CBlockPhysics>(entity<EModelWithPhysics>(level, "movingblock1"), "physics").Body;
+                float farthest = 0;
+                for (int i = 0; i < 330; i++)
+                {
+                    runner.Frames(1);
+                    farthest = Math.Max(farthest, shelf.Position.X);
+                    Assert.Equal(16f, shelf.Position.Y, 3);
+                }
+                // It starts at x 6 and may travel 5 to the right.
+                Assert.Equal(11f, farthest, 1);
+                Assert.True(shelf.Position.X < farthest - 0.3f, "back to " + shelf.Position.X);
+            }
+        }
+
+        [Fact]
         public void BoxGeneratorDropsEveryIntervalUpToItsLimit()
         {
             using (var runner = new GameRunner())
@@ -256,12 +309,12 @@ namespace Lucid0.Tests
                 runner.Game.LevelHandler.ShowMenuInGame();
                 inLevel.KeyDown();
                 inLevel.DoAction();
-                Assert.Single(runner.Game.Components.OfType<Menu>());
-                Assert.Empty(runner.Game.Components.OfType<Level1>());
+                Assert.IsType<Menu>(Assert.Single(runner.Game.Components.OfType<Level>()));
+                Assert.Same(runner.Game.Content.Load<Song>("Music/menu"), MediaPlayer.Queue.ActiveSong);
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
-                runner.Game.LevelHandler.GoToLevel(0);
-                runner.Frames(1);
-                Assert.Single(runner.Game.Components.OfType<Story1>());
+                // A new game from the main menu starts the story in place of the menu.
+                runner.StartStory();
+                Assert.Empty(runner.Game.Components.OfType<Menu>());
             }
         }
 
@@ -317,11 +370,14 @@ namespace Lucid0.Tests
                     Assert.False(level.Entities[0].IsEdited);
 
                     Body body = GameRunner.Field<CBlockPhysics>(level.Entities[box], "physics").Body;
+                    Vector2 start = body.Position;
                     for (int i = 0; i < 20; i++)
                         level.Entities[box].MoveUp();
                     float rotation = body.Rotation;
                     level.Entities[box].RotateLeft();
                     Vector2 moved = body.Position;
+                    Assert.Equal(start.X, moved.X, 3);
+                    Assert.Equal(start.Y + 1f, moved.Y, 3);
                     runner.Frames(10);
                     Assert.Equal(moved, body.Position);
                     Assert.Equal(rotation + 0.01f, body.Rotation, 4);

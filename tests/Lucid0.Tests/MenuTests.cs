@@ -107,9 +107,11 @@ namespace Lucid0.Tests
                 video.DoAction();
                 runner.Frames(1);
                 Assert.Equal("fullscreen on", video.items[1].text);
+                Assert.True(runner.Game.GraphicsDevice.PresentationParameters.IsFullScreen);
                 video.DoAction();
                 runner.Frames(1);
                 Assert.Equal("fullscreen off", video.items[1].text);
+                Assert.False(runner.Game.GraphicsDevice.PresentationParameters.IsFullScreen);
             }
         }
 

@@ -21,7 +21,7 @@ namespace Lucid0.Tests
                 runner.Frames(3);
                 int typed = rows[0].Text.Length;
                 Assert.InRange(typed, 1, 10);
-                Assert.StartsWith(rows[0].Text, "Doktor: Dobrý večer.");
+                Assert.Equal("Doktor: Dobrý večer.".Substring(0, typed), rows[0].Text);
                 runner.Frames(80);
                 Assert.Equal("Doktor: Dobrý večer. Posaďte se, prosím, a řekněte mi, jak jste spal.", rows[0].Text);
 
@@ -38,7 +38,7 @@ namespace Lucid0.Tests
                 Assert.True(sprites[1].Visible);
                 runner.Frames(5);
                 Assert.NotEmpty(rows[0].Text);
-                Assert.StartsWith(rows[0].Text, "Lucid: Jsem na střeše");
+                Assert.Equal("Lucid: Jsem na střeše".Substring(0, rows[0].Text.Length), rows[0].Text);
             }
         }
     }
