@@ -109,9 +109,6 @@ namespace FarseerPhysics.Dynamics
         internal List<Joint> Joints = new List<Joint>();
         internal ContactEdge contactHead;
 
-        /// <summary>Set when the body is teleported while contact handlers run, so this step's contacts skip it.</summary>
-        internal bool Teleported;
-
         BodyType bodyType = BodyType.Static;
         bool fixedRotation;
 
@@ -119,10 +116,7 @@ namespace FarseerPhysics.Dynamics
         public object UserData { get; set; }
         public bool IgnoreGravity { get; set; }
 
-        /// <summary>
-        /// A body that is not awake is left where it is, unmoved by the step, until an impulse,
-        /// torque, teleport or new contact wakes it; the world never puts bodies to sleep itself.
-        /// </summary>
+        /// <summary>Nothing puts a body to sleep here: every body is stepped.</summary>
         public bool Awake { get; set; }
         public bool IsDisposed { get; internal set; }
 
@@ -137,7 +131,6 @@ namespace FarseerPhysics.Dynamics
         /// <summary>The world's fixed ground, which joints to the world pull against; it is in no world.</summary>
         internal Body()
         {
-            Awake = true;
         }
 
         public Vector2 Position { get { return position; } }
@@ -161,7 +154,7 @@ namespace FarseerPhysics.Dynamics
         {
             set
             {
-                if (bodyType != BodyType.Dynamic || value <= 0)
+                if (bodyType != BodyType.Dynamic)
                     return;
                 inertia *= value / mass;
                 mass = value;
@@ -217,8 +210,6 @@ namespace FarseerPhysics.Dynamics
             cos = (float)Math.Cos(angle);
             sin = (float)Math.Sin(angle);
             center = GetWorldPoint(localCenter);
-            Teleported |= World.InCallbacks;
-            Awake = true;
         }
 
         public void ApplyLinearImpulse(Vector2 impulse)
@@ -226,7 +217,6 @@ namespace FarseerPhysics.Dynamics
             if (bodyType != BodyType.Dynamic)
                 return;
             velocity += InvMass * impulse;
-            Awake = true;
         }
 
         /// <summary>The torque acts during the next step.</summary>
@@ -235,7 +225,6 @@ namespace FarseerPhysics.Dynamics
             if (bodyType != BodyType.Dynamic)
                 return;
             this.torque += torque;
-            Awake = true;
         }
 
         public Fixture CreateFixture(Shape shape)
@@ -265,10 +254,6 @@ namespace FarseerPhysics.Dynamics
 
         /// <summary>None for a body that may not turn.</summary>
         internal float InvInertia { get { return inertia > 0 && !fixedRotation ? 1 / inertia : 0; } }
-
-        /// <summary>Inverse mass the solver uses: none for bodies that do not move or sleep.</summary>
-        internal float SolverInvMass { get { return bodyType == BodyType.Dynamic && Awake ? InvMass : 0; } }
-        internal float SolverInvInertia { get { return bodyType == BodyType.Dynamic && Awake ? InvInertia : 0; } }
 
         /// <summary>
         /// Mass, centre of mass and rotational inertia from the fixtures' shapes.

@@ -91,18 +91,17 @@ namespace FarseerPhysics.Dynamics.Contacts
         {
             get
             {
-                return Touching && Enabled && !FixtureA.IsSensor && !FixtureB.IsSensor
-                    && !FixtureA.Body.Teleported && !FixtureB.Body.Teleported;
+                return Touching && Enabled && !FixtureA.IsSensor && !FixtureB.IsSensor;
             }
         }
 
         internal void Prepare(float invDt)
         {
             Body a = FixtureA.Body, b = FixtureB.Body;
-            invMassA = a.SolverInvMass;
-            invMassB = b.SolverInvMass;
-            invInertiaA = a.SolverInvInertia;
-            invInertiaB = b.SolverInvInertia;
+            invMassA = a.InvMass;
+            invMassB = b.InvMass;
+            invInertiaA = a.InvInertia;
+            invInertiaB = b.InvInertia;
             friction = (float)Math.Sqrt(FixtureA.Friction * FixtureB.Friction);
             Vector2 tangent = new Vector2(Normal.Y, -Normal.X);
             for (int i = 0; i < PointCount; i++)
@@ -206,12 +205,8 @@ namespace FarseerPhysics.Dynamics.Contacts
                     continue;
                 Vector2 speed = b.pushVelocity + MathUtils.Cross(b.pushAngularVelocity, p.ArmB) - a.pushVelocity - MathUtils.Cross(a.pushAngularVelocity, p.ArmA);
                 float total = Math.Max(p.PushImpulse - p.NormalMass * (Vector2.Dot(speed, Normal) - p.PushSpeed), 0);
-                Vector2 impulse = (total - p.PushImpulse) * Normal;
+                apply(p, (total - p.PushImpulse) * Normal, ref a.pushVelocity, ref a.pushAngularVelocity, ref b.pushVelocity, ref b.pushAngularVelocity);
                 Points[i].PushImpulse = total;
-                a.pushVelocity -= invMassA * impulse;
-                a.pushAngularVelocity -= invInertiaA * MathUtils.Cross(p.ArmA, impulse);
-                b.pushVelocity += invMassB * impulse;
-                b.pushAngularVelocity += invInertiaB * MathUtils.Cross(p.ArmB, impulse);
             }
         }
 
@@ -224,10 +219,16 @@ namespace FarseerPhysics.Dynamics.Contacts
         void apply(ContactPoint p, Vector2 impulse)
         {
             Body a = FixtureA.Body, b = FixtureB.Body;
-            a.velocity -= invMassA * impulse;
-            a.angularVelocity -= invInertiaA * MathUtils.Cross(p.ArmA, impulse);
-            b.velocity += invMassB * impulse;
-            b.angularVelocity += invInertiaB * MathUtils.Cross(p.ArmB, impulse);
+            apply(p, impulse, ref a.velocity, ref a.angularVelocity, ref b.velocity, ref b.angularVelocity);
+        }
+
+        /// <summary>The same on the given velocities, such as the push velocities.</summary>
+        void apply(ContactPoint p, Vector2 impulse, ref Vector2 vA, ref float wA, ref Vector2 vB, ref float wB)
+        {
+            vA -= invMassA * impulse;
+            wA -= invInertiaA * MathUtils.Cross(p.ArmA, impulse);
+            vB += invMassB * impulse;
+            wB += invInertiaB * MathUtils.Cross(p.ArmB, impulse);
         }
     }
 }

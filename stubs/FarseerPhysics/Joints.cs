@@ -36,10 +36,10 @@ namespace FarseerPhysics.Dynamics.Joints
 
         public void Prepare(Body a, Body b, Vector2 localA, Vector2 localB, float dt)
         {
-            massA = a.SolverInvMass;
-            massB = b.SolverInvMass;
-            inertiaA = a.SolverInvInertia;
-            inertiaB = b.SolverInvInertia;
+            massA = a.InvMass;
+            massB = b.InvMass;
+            inertiaA = a.InvInertia;
+            inertiaB = b.InvInertia;
             armA = MathUtils.Rotate(localA - a.localCenter, a.cos, a.sin);
             armB = MathUtils.Rotate(localB - b.localCenter, b.cos, b.sin);
             float m11 = massA + massB + inertiaA * armA.Y * armA.Y + inertiaB * armB.Y * armB.Y;
@@ -87,9 +87,7 @@ namespace FarseerPhysics.Dynamics.Joints
     /// </summary>
     public class RevoluteJoint : Joint
     {
-        /// <summary>The torque the motor used in the last step.</summary>
-        public float MotorTorque;
-        public float MaxMotorTorque, MotorSpeed;
+        public float MotorTorque, MaxMotorTorque, MotorSpeed;
         public bool MotorEnabled;
 
         Vector2 localAnchorA, localAnchorB;
@@ -107,8 +105,8 @@ namespace FarseerPhysics.Dynamics.Joints
         internal override void Prepare(float dt)
         {
             this.dt = dt;
-            inertiaA = BodyA.SolverInvInertia;
-            inertiaB = BodyB.SolverInvInertia;
+            inertiaA = BodyA.InvInertia;
+            inertiaB = BodyB.InvInertia;
             motorMass = inertiaA + inertiaB > 0 ? 1 / (inertiaA + inertiaB) : 0;
             if (!MotorEnabled)
                 motorImpulse = 0;
@@ -126,7 +124,6 @@ namespace FarseerPhysics.Dynamics.Joints
                 motorImpulse = MathHelper.Clamp(old + lambda, -MaxMotorTorque * dt, MaxMotorTorque * dt);
                 BodyA.angularVelocity -= inertiaA * (motorImpulse - old);
                 BodyB.angularVelocity += inertiaB * (motorImpulse - old);
-                MotorTorque = motorImpulse / dt;
             }
             point.Solve(BodyA, BodyB);
         }
@@ -174,10 +171,7 @@ namespace FarseerPhysics.Dynamics.Joints
     /// </summary>
     public class FixedPrismaticJoint : Joint
     {
-        public float LowerLimit, UpperLimit, MaxMotorForce;
-        /// <summary>The force the motor used in the last step.</summary>
-        public float MotorForce;
-        public float MotorSpeed;
+        public float LowerLimit, UpperLimit, MaxMotorForce, MotorForce, MotorSpeed;
         public bool LimitEnabled, MotorEnabled;
 
         Vector2 worldAnchor, localAnchor, axis, arm;
@@ -201,8 +195,8 @@ namespace FarseerPhysics.Dynamics.Joints
         {
             Body body = BodyA;
             this.dt = dt;
-            invMass = body.SolverInvMass;
-            invInertia = body.SolverInvInertia;
+            invMass = body.InvMass;
+            invInertia = body.InvInertia;
             arm = MathUtils.Rotate(localAnchor - body.localCenter, body.cos, body.sin);
             float armAxis = MathUtils.Cross(arm, axis), armSide = MathUtils.Cross(arm, side);
             axialMass = inverse(invMass + invInertia * armAxis * armAxis);
@@ -224,8 +218,7 @@ namespace FarseerPhysics.Dynamics.Joints
         {
             Body body = BodyA;
             if (MotorEnabled)
-                MotorForce = row(ref body.velocity, ref body.angularVelocity, axis, axialMass, MotorSpeed, ref motorImpulse,
-                    -MaxMotorForce * dt, MaxMotorForce * dt) / dt;
+                row(ref body.velocity, ref body.angularVelocity, axis, axialMass, MotorSpeed, ref motorImpulse, -MaxMotorForce * dt, MaxMotorForce * dt);
             if (LimitEnabled)
             {
                 // A limit lets the body reach it within this step, but not pass it.
@@ -250,14 +243,13 @@ namespace FarseerPhysics.Dynamics.Joints
 
         /// <summary>
         /// Drives the anchor's speed along a direction toward target, the total impulse kept between
-        /// min and max; returns the total.
+        /// min and max.
         /// </summary>
-        float row(ref Vector2 v, ref float w, Vector2 direction, float mass, float target, ref float total, float min, float max)
+        void row(ref Vector2 v, ref float w, Vector2 direction, float mass, float target, ref float total, float min, float max)
         {
             float old = total;
             total = MathHelper.Clamp(old - mass * (Vector2.Dot(direction, v + MathUtils.Cross(w, arm)) - target), min, max);
             apply(ref v, ref w, direction, total - old);
-            return total;
         }
 
         /// <summary>The change of spin that drives w to target.</summary>

@@ -29,7 +29,7 @@ namespace FarseerPhysics.Collision.Shapes
     }
 
     /// <summary>
-    /// A convex polygon; its points are kept counter-clockwise.
+    /// A convex polygon, its points given counter-clockwise.
     /// </summary>
     public class PolygonShape : Shape
     {
@@ -41,8 +41,6 @@ namespace FarseerPhysics.Collision.Shapes
         public PolygonShape(Vertices vertices, float density)
         {
             Vertices = new Vertices(vertices);
-            if (Vertices.DoubleArea() < 0)
-                Vertices.Reverse();
             int n = Vertices.Count;
             Normals = new Vector2[n];
             // Fan of triangles from the first point: area, centroid and polar moment about that point.

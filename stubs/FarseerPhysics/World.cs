@@ -28,9 +28,6 @@ namespace FarseerPhysics.Dynamics
         public BodyDelegate BodyRemoved;
         public List<Body> BodyList = new List<Body>();
 
-        /// <summary>True while contact handlers run.</summary>
-        internal bool InCallbacks;
-
         Vector2 gravity;
         List<Body> newBodies = new List<Body>();
         List<Joint> joints = new List<Joint>();
@@ -114,8 +111,6 @@ namespace FarseerPhysics.Dynamics
 
         public void Step(float dt)
         {
-            if (dt <= 0)
-                return;
             Body[] added = newBodies.ToArray();
             newBodies.Clear();
             foreach (Body body in added)
@@ -172,7 +167,6 @@ namespace FarseerPhysics.Dynamics
             }
 
             // Handlers may dispose, create or move bodies: each event checks what is still there.
-            InCallbacks = true;
             foreach (Contact contact in ended)
                 if (!contact.Destroyed)
                 {
@@ -186,11 +180,9 @@ namespace FarseerPhysics.Dynamics
                 if (!contact.Destroyed)
                 {
                     setTouching(contact, true);
-                    contact.FixtureA.Body.Awake = contact.FixtureB.Body.Awake = true;
                     bool enabled = contact.FixtureA.RaiseCollision(contact.FixtureB, contact);
                     contact.Enabled = contact.FixtureB.RaiseCollision(contact.FixtureA, contact) && enabled;
                 }
-            InCallbacks = false;
         }
 
         /// <summary>
@@ -258,7 +250,7 @@ namespace FarseerPhysics.Dynamics
             float invDt = 1 / dt;
             foreach (Body body in BodyList)
             {
-                if (body.BodyType == BodyType.Dynamic && body.Awake)
+                if (body.BodyType == BodyType.Dynamic)
                 {
                     if (!body.IgnoreGravity)
                         body.velocity += gravity * dt;
@@ -294,7 +286,7 @@ namespace FarseerPhysics.Dynamics
 
             foreach (Body body in BodyList)
             {
-                if (body.BodyType == BodyType.Dynamic && body.Awake)
+                if (body.BodyType == BodyType.Dynamic)
                 {
                     body.center += (body.velocity + body.pushVelocity) * dt;
                     body.angle += (body.angularVelocity + body.pushAngularVelocity) * dt;
@@ -304,7 +296,6 @@ namespace FarseerPhysics.Dynamics
                 }
                 body.pushVelocity = Vector2.Zero;
                 body.pushAngularVelocity = 0;
-                body.Teleported = false;
             }
         }
     }
