@@ -9,7 +9,7 @@ namespace FarseerPhysics.Dynamics
 {
     /// <summary>
     /// Bodies under gravity, stepped with a sequential-impulse solver: contacts are found by a sweep
-    /// over the fixtures' boxes and told to their fixtures, then contacts and joints are solved on the
+    /// over the fixtures' boxes and told to their fixtures, then joints and contacts are solved on the
     /// velocities, overlaps and joint drift are closed by a separate push, and positions integrated.
     /// </summary>
     public class World
@@ -268,13 +268,13 @@ namespace FarseerPhysics.Dynamics
                 }
             foreach (Joint joint in joints)
                 joint.Prepare(dt);
-            // Joints go last, so they hold exactly whatever the contacts did.
+            // Contacts go last, so a motor pushing a body against another is left with what they allow.
             for (int i = 0; i < Iterations; i++)
             {
-                foreach (Contact contact in solid)
-                    contact.Solve();
                 foreach (Joint joint in joints)
                     joint.Solve();
+                foreach (Contact contact in solid)
+                    contact.Solve();
             }
             for (int i = 0; i < Iterations; i++)
             {
