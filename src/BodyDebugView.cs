@@ -14,7 +14,7 @@ namespace Lucid0
         public FarseerPhysics.Dynamics.Body body;
         protected List<VertexPositionColor[]> vertices;
         private Color color;
-        private int primCount;
+        private List<int> primCount;
 
         protected SpriteBatch spriteBatch;
         protected BasicEffect basicEffect;
@@ -43,6 +43,7 @@ namespace Lucid0
         private void init()
         {
             vertices = new List<VertexPositionColor[]>();
+            primCount = new List<int>();
             for (int i = 0; i < body.FixtureList.Count; i++)
             {
                 if (body.FixtureList[i].ShapeType == FarseerPhysics.Collision.Shapes.ShapeType.Polygon)
@@ -52,9 +53,7 @@ namespace Lucid0
                     // One extra slot repeats the first vertex to close the polygon outline.
                     vertices.Add(new VertexPositionColor[shape.Vertices.Count + 1]);
 
-                    // primCount is shared by all fixtures, so the last fixture's count is used
-                    // when every fixture is drawn.
-                    primCount = shape.Vertices.Count;
+                    primCount.Add(shape.Vertices.Count);
 
                     for (int j = 0; j < shape.Vertices.Count; j++)
                     {
@@ -76,7 +75,7 @@ namespace Lucid0
                     // point 99 is the centre. The strip then ends with a radius line.
                     int segments = 100;
                     vertices.Add(new VertexPositionColor[segments + 1]);
-                    primCount = segments - 1;
+                    primCount.Add(segments - 1);
 
                     double theta;
                     double radius = shape.Radius;
@@ -108,11 +107,11 @@ namespace Lucid0
             {
 
                 basicEffect.View = (game as LucidGame).Scene.Camera.ViewMatrix;
-                // Scene world first, then the body rotation, then its translation, so the local
-                // shape turns about the body origin.
-                basicEffect.World = (game as LucidGame).Scene.WorldMatrix *
-                    Matrix.CreateRotationZ(body.Rotation)* 
-                    Matrix.CreateTranslation(new Vector3(body.Position.X, body.Position.Y,0));
+                // The body rotation, then its translation, so the local shape turns about the body
+                // origin; the scene world comes last.
+                basicEffect.World = Matrix.CreateRotationZ(body.Rotation) *
+                    Matrix.CreateTranslation(new Vector3(body.Position.X, body.Position.Y,0)) *
+                    (game as LucidGame).Scene.WorldMatrix;
 
 
                 // Applied once, before all fixture strips, since they share the same transform.
@@ -120,7 +119,7 @@ namespace Lucid0
 
                 for (int i = 0; i < body.FixtureList.Count; i++)
                 {
-                    game.GraphicsDevice.DrawUserPrimitives(PrimitiveType.LineStrip, vertices[i], 0, primCount);
+                    game.GraphicsDevice.DrawUserPrimitives(PrimitiveType.LineStrip, vertices[i], 0, primCount[i]);
                 }
             }
         }

@@ -107,8 +107,9 @@ namespace Lucid0
             // A ghost that died during this frame's step has no body left.
             if (ghostType == GhostType.CollideWithEverything && body != null)
             {
-                // Ghosts that collide with everything also turn back outside x = ±9.
-                if (body.Position.X > 9f || body.Position.X < -9f)
+                // Ghosts that collide with everything also turn back outside x = ±9, once each
+                // time they head further out.
+                if (body.Position.X > 9f && !IsLeftDirection || body.Position.X < -9f && IsLeftDirection)
                 {
                     changeDirection();
                 }
@@ -121,11 +122,10 @@ namespace Lucid0
             if(body != null)
             {
                Vector2 newVelocity = new Vector2();
-               newVelocity.X = -body.LinearVelocity.X;
-               newVelocity.Y = -body.LinearVelocity.Y;
+               newVelocity.X = -body.LinearVelocity.X * body.Mass;
+               newVelocity.Y = -body.LinearVelocity.Y * body.Mass;
 
-               // An impulse equal to minus the velocity cancels it only if the mass is 1. With a
-               // different mass the body does not fully stop.
+               // The impulse is minus the momentum, so the body stops whatever its mass.
                body.ApplyLinearImpulse(newVelocity);
             }
         }

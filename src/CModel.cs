@@ -33,6 +33,7 @@ namespace Lucid0
         {
             this.modelName = modelName;
             model = ModelManager.LoadModel(modelName);
+            calculateSize();
             positionMatrix = Matrix.Identity;
             // Calibration fills scale, move and rotation offsets that Draw always applies.
             ModelCalibrator.Calibrate(modelName, out offsetScale, out offsetMove, out offsetRotation);

@@ -104,7 +104,9 @@ namespace Lucid0
         /************************************************************************/
         public void ReCreate()
         {
+            Destroy();
             Create();
+            AttachPhysPosition(position);
         }
         /************************************************************************/
         /* Attach a position that must be update with an entity                 */

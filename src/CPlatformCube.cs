@@ -54,7 +54,7 @@ namespace Lucid0
             texture = base.Game.Content.Load<Texture2D>(texturePath + textureName);
             // The cube mesh is built once from the position at load time; later moves come only
             // through positionMatrix in Draw.
-            cube = new PlatformCube(this.size, position.ToVector3());
+            cube = new PlatformCube(this.size, position != null ? position.ToVector3() : Vector3.Zero);
             cubeEffect = new BasicEffect(base.Game.GraphicsDevice);
             base.LoadContent();
         }

@@ -117,9 +117,12 @@ namespace Lucid0
                         else
                             part.Effect.Parameters["AmbientColor"].SetValue(new Vector3(0.6f));
 
-                    // mesh.Draw draws every part of the mesh, so a mesh with several parts is
-                    // drawn once per part.
-                    mesh.Draw();
+                    // Only this part is drawn, with its own effect in place.
+                    foreach (EffectPass pass in part.Effect.CurrentTechnique.Passes)
+                    {
+                        pass.Apply();
+                        RenderMeshpart(mesh, part);
+                    }
 
                     part.Effect = tmpeffect;
                 }
@@ -136,7 +139,7 @@ namespace Lucid0
             Game.GraphicsDevice.Indices = part.IndexBuffer;
 
             Game.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList,
-                                                        0, 0, part.NumVertices,
+                                                        part.VertexOffset, 0, part.NumVertices,
                                                         part.StartIndex,
                                                         part.PrimitiveCount);
         }

@@ -129,8 +129,8 @@ namespace Lucid0
 		}
 
 		public void DestroyAllForces()
-		{	Body.ApplyLinearImpulse(body.LinearVelocity);
-			LegsBody.ApplyLinearImpulse(LegsBody.LinearVelocity);
+		{	Body.ApplyLinearImpulse(-body.LinearVelocity * body.Mass);
+			LegsBody.ApplyLinearImpulse(-LegsBody.LinearVelocity * LegsBody.Mass);
 		}
 
 		public override void Destroy()

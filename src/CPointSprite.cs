@@ -68,9 +68,9 @@ namespace Lucid0
             // View is refreshed each frame because the camera moves; the projection set at load
             // time is kept.
             basicEffect.View = ((LucidGame)this.Game).Scene.Camera.ViewMatrix;
-            // Position is applied after the scene world matrix; each frame uses the current
+            // Position is applied before the scene world matrix; each frame uses the current
             // Position.
-            basicEffect.World = ((LucidGame)this.Game).Scene.WorldMatrix * Matrix.CreateRotationZ(position.Rotation) * Matrix.CreateTranslation(new Vector3(position.X, position.Y, position.Z));
+            basicEffect.World = Matrix.CreateRotationZ(position.Rotation) * Matrix.CreateTranslation(new Vector3(position.X, position.Y, position.Z)) * ((LucidGame)this.Game).Scene.WorldMatrix;
 
             if (IsEdited)
             {

@@ -30,9 +30,8 @@ namespace Lucid0
             // later loads the new one.
             if (texture != null)
             {
-                // The content manager caches loaded assets, so disposing here can also break other
-                // users of the same asset.
-                texture.Dispose();
+                // The old texture stays: the content manager shares it with every other user of the
+                // asset.
                 texture = Game.Content.Load<Texture2D>(texturePath + textureName);
             }
         }

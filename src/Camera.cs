@@ -15,8 +15,7 @@ namespace Lucid0
 		{	get { return modifMatrix; }
 			set
 			{	modifMatrix = value;
-				// Setting ModifMatrix recomputes the view at once, which also applies the 2-unit
-				// downward shift again.
+				// Setting ModifMatrix recomputes the view at once.
 				calcViewMatrix();
 			}
 		}
@@ -31,26 +30,21 @@ namespace Lucid0
 			calcViewMatrix();
 		}
 
-		/// <summary>
-		/// modifMatrix is left at its default value here, and since it multiplies the look-at
-		/// matrix, the view matrix comes out as that default.
-		/// </summary>
 		public Camera
 			(	Vector3 position
 			,	Vector3 lookAt
 			)
 		{	Position = position;
 			LookAt = lookAt;
+			modifMatrix = Matrix.Identity;
 			calcViewMatrix();
 		}
 
 		protected void calcViewMatrix()
-		{	Position.Y -= 2;
-			LookAt.Y -= 2;
-			// Each call lowers Position and LookAt by 2 again, so the view drifts down 2 units on
-			// every Update unless a subclass resets Y first; ModifMatrix is applied before the
-			// look-at.
-			viewMatrix = modifMatrix * (Matrix.CreateLookAt(Position, LookAt, Vector3.Up));
+		{	Vector3 down = new Vector3(0, 2, 0);
+			// The view looks from 2 units below Position and LookAt; ModifMatrix is applied before
+			// the look-at.
+			viewMatrix = modifMatrix * (Matrix.CreateLookAt(Position - down, LookAt - down, Vector3.Up));
 		}
 
 		public virtual void Update(GameTime gameTime)

@@ -48,6 +48,7 @@ namespace Lucid0
             if ((Body)args == cPhysics.Body)
             {
                 IsActive = false;
+                TriggerHandler.UnSubscribe(TriggerType.BearPicked, bearPicked);
 
                 Game.Components.Remove(cPhysics);
                 Game.Components.Remove(cPointSprite);
@@ -117,14 +118,14 @@ namespace Lucid0
         {
             editPhysicsMove.RotateLeft();
 
-            base.MoveRight();
+            base.RotateLeft();
         }
 
         public override void RotateRight()
         {
             editPhysicsMove.RotateRight();
 
-            base.MoveRight();
+            base.RotateRight();
         }
 
         #endregion LevelEditor

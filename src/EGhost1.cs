@@ -176,14 +176,14 @@ namespace Lucid0
         {
             editPhysicsMove.RotateLeft();
 
-            base.MoveRight();
+            base.RotateLeft();
         }
 
         public override void RotateRight()
         {
             editPhysicsMove.RotateRight();
 
-            base.MoveRight();
+            base.RotateRight();
         }
 
         #endregion LevelEditor

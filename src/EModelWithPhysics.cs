@@ -218,13 +218,13 @@ namespace Lucid0
         {
             physics.Body.SetTransform(new Vector2(physics.Body.Position.X, physics.Body.Position.Y), physics.Body.Rotation + rotateConstant);
 
-            base.MoveRight();
+            base.RotateLeft();
         }
 
         public override void RotateRight()
         {
             physics.Body.SetTransform(new Vector2(physics.Body.Position.X, physics.Body.Position.Y), physics.Body.Rotation - rotateConstant);
-            base.MoveRight();
+            base.RotateRight();
 
         }
         #endregion

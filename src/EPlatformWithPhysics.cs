@@ -162,7 +162,7 @@ namespace Lucid0
                 this.physics.Body.Position.X,
                 this.physics.Body.Position.Y),
                 this.physics.Body.Rotation + this.rotateConstant);
-            base.MoveRight();
+            base.RotateLeft();
         }
         public override void RotateRight()
         {
@@ -170,7 +170,7 @@ namespace Lucid0
                 this.physics.Body.Position.X,
                 this.physics.Body.Position.Y),
                 this.physics.Body.Rotation - this.rotateConstant);
-            base.MoveRight();
+            base.RotateRight();
         }
     }
 }

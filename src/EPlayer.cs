@@ -278,10 +278,9 @@ namespace Lucid0
 
         public void Injure(int damage = 1)
         {
-            // Death fires only at exactly 0; damage greater than 1 can skip past 0 and leave
-            // health negative.
+            // Death fires once health reaches 0 or drops below it.
             health -= damage;
-           if (health == 0)
+           if (health <= 0)
            {
                // Health is refilled before the broadcast, so listeners see the respawn value and
                // not 0.
@@ -343,14 +342,13 @@ namespace Lucid0
         public override void RotateLeft()
         {
             editPhysicsMove.RotateLeft();
-            // Calls base.MoveRight, which is an empty hook here.
-            base.MoveRight();
+            base.RotateLeft();
         }
 
         public override void RotateRight()
         {
             editPhysicsMove.RotateRight();
-            base.MoveRight();
+            base.RotateRight();
         }
     
     

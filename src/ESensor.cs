@@ -75,18 +75,18 @@ namespace Lucid0
         }
 
         /// <summary>
-        /// The rotate overrides call base.MoveRight after rotating the body.
+        /// The rotate overrides call the base rotate after rotating the body.
         /// </summary>
         public override void RotateLeft()
         {
             editPhysicsMove.RotateLeft();
-            base.MoveRight();
+            base.RotateLeft();
         }
 
         public override void RotateRight()
         {
             editPhysicsMove.RotateRight();
-            base.MoveRight();
+            base.RotateRight();
         }
 
 

@@ -100,8 +100,9 @@ namespace Lucid0
                         written += newDialog[written.Length];
                         textRows[activeRow].Text += newDialog[written.Length - 1];
                         // Wraps to the next row only at a space once the row is wider than the
-                        // screen minus both margins, so words are never split.
-                        if (textRows[activeRow].GetTextWidth() + leftMargin + rightMargin >
+                        // screen minus both margins, so words are never split; the last row
+                        // takes the rest.
+                        if (activeRow < textRows.Count - 1 && textRows[activeRow].GetTextWidth() + leftMargin + rightMargin >
                             (Game as LucidGame).settings.screenWidth && newDialog[written.Length - 1] == ' ')
                         {
                             activeRow++;

@@ -36,11 +36,14 @@ namespace Lucid0
         /// </summary>
         public static void SetPosition(CPhysics cPhysics, Body mainBody, float x, float y, float rotation)
         {
+            // mainBody's place before the move, read once, since mainBody may move before the others.
+            Vector2 mainPosition = mainBody != null ? mainBody.Position : Vector2.Zero;
+            float mainRotation = mainBody != null ? mainBody.Rotation : 0;
             foreach (var body in cPhysics.GetBodies())
             {
                 if (body != null && mainBody != null)
                 {
-                    body.SetTransform(new Vector2(body.Position.X + x - mainBody.Position.X, body.Position.Y + y - mainBody.Position.Y), body.Rotation + rotation - mainBody.Rotation);
+                    body.SetTransform(new Vector2(body.Position.X + x - mainPosition.X, body.Position.Y + y - mainPosition.Y), body.Rotation + rotation - mainRotation);
                 }
             }
         }

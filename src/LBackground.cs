@@ -25,6 +25,7 @@ namespace Lucid0
 
         protected override void LoadContent()
         {
+            init = true;
             spriteBatch = new SpriteBatch(base.Game.GraphicsDevice);
             texture = base.Game.Content.Load<Texture2D>("Textures/" + backgroundFile);
             base.LoadContent();

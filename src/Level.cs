@@ -121,9 +121,11 @@ namespace Lucid0
         }
 
         /// <summary>
-        /// Assumes the list is non-empty; with no entities, F1 indexes an empty list and throws.
+        /// A level with no entities has none to mark.
         /// </summary>
         protected virtual void modeChanged() {
+            if (entities.Count == 0)
+                return;
             entities[activeEntity].IsEdited = IsEdited;
             entities[activeEntity].IsEditedChanged();
         }
@@ -143,8 +145,7 @@ namespace Lucid0
             //meghívódik ez a metódus.
             if (clicked(Keys.F1))
             {
-                // F1 toggles even with no entities, and modeChanged is then called on an empty
-                // list.
+                // F1 toggles even with no entities; modeChanged then has nothing to mark.
                 isEdited = !isEdited;
                 modeChanged();
             }

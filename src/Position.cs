@@ -88,12 +88,12 @@ namespace Lucid0
         /// </summary>
         public Vector2 ToVector2()
         {
-            return new Vector2(x, y);
+            return new Vector2(X, Y);
         }
 
         public Vector3 ToVector3()
         {
-            return new Vector3(x, y, z);
+            return new Vector3(X, Y, Z);
         }
     }
 }

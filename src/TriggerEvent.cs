@@ -14,8 +14,9 @@ namespace Lucid0
 
         public void Fire(object sender, object args)
         {
-            // Throws if no one is still subscribed.
-            o(sender, args);
+            // Nothing happens once no one is still subscribed.
+            if (o != null)
+                o(sender, args);
         }
     }
 }

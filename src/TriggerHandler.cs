@@ -54,8 +54,9 @@ namespace Lucid0
             while (triggersToFire.Count > 0)
             {
                 Trigger t = triggersToFire.Dequeue();
-                // A trigger type with no subscription ever made throws here.
-                triggerEvents[t.Type].Fire(t.Sender, t.Args);
+                // A trigger type with no subscription ever made reaches no one.
+                if (triggerEvents.ContainsKey(t.Type))
+                    triggerEvents[t.Type].Fire(t.Sender, t.Args);
             }
         }
     }

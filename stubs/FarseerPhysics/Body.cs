@@ -152,6 +152,7 @@ namespace FarseerPhysics.Dynamics
         /// </summary>
         public float Mass
         {
+            get { return mass; }
             set
             {
                 if (bodyType != BodyType.Dynamic)

@@ -121,7 +121,9 @@ namespace Lucid0.Tests
                 EBoxGenerator generator = entity<EBoxGenerator>(level, "boxgenerator");
                 Assert.NotEmpty(GameRunner.Field<List<Entity>>(generator, "boxes"));
                 teleport(player, 5, 30);
-                damage(4);
+                damage(3);
+                // A hit of two at one heart left kills too.
+                TriggerHandler.Broadcast(new Trigger(null, TriggerType.DamageToPlayer, 2));
                 runner.Frames(2);
 
                 Assert.Contains(runner.Game.Components, c => c is MenuWakeUp);
@@ -170,6 +172,11 @@ namespace Lucid0.Tests
                 Assert.True(physics.IsLeftDirection);
                 Assert.InRange(body.Position.X, 8f, 9.1f);
                 Assert.Equal(5f, body.Position.Y);
+                // Past the border but heading back, it keeps its way at its patrol speed.
+                body.SetTransform(new Vector2(9.5f, 5), 0);
+                runner.Frames(20);
+                Assert.True(body.Position.X < 9.2f, "stuck at " + body.Position.X);
+                Assert.Equal(-2f / body.Mass, body.LinearVelocity.X, 4);
 
                 Body crate = GameRunner.Field<CBlockPhysics>(entity<EModelWithPhysics>(level, "box1f4"), "physics").Body;
                 crate.SetTransform(body.Position + new Vector2(1.5f, 0), 0);

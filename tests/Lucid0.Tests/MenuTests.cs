@@ -30,7 +30,9 @@ namespace Lucid0.Tests
         {
             using (var runner = new GameRunner())
             {
+                Microsoft.Xna.Framework.Matrix view = runner.Game.Scene.Camera.ViewMatrix;
                 runner.Frames(2);
+                Assert.Equal(view, runner.Game.Scene.Camera.ViewMatrix);
                 Assert.Equal(new[] { "Začít hrát", "Nastavení", "Autoři", "Konec" }, page(runner, 1).items.Select(i => i.text));
                 Assert.Same(page(runner, 1), LMenu.active);
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);

@@ -39,6 +39,13 @@ namespace Lucid0.Tests
                 runner.Frames(5);
                 Assert.NotEmpty(rows[0].Text);
                 Assert.Equal("Lucid: Jsem na střeše".Substring(0, rows[0].Text.Length), rows[0].Text);
+
+                // A line longer than three rows fills the last row with the rest.
+                string line = string.Concat(Enumerable.Repeat("Lucid: Zase se mi zdálo o starém domě. ", 14));
+                GameRunner.Field<List<StoryScreen>>(screen, "screens")[1].Dialogs.Insert(1, line);
+                GameRunner.Call(screen, "next");
+                runner.Frames(line.Length + 5);
+                Assert.Equal(line, string.Concat(rows.Select(r => r.Text)));
             }
         }
     }
