@@ -82,7 +82,7 @@ namespace Lucid0
 
                     for (int j = 0; j < segments - 1; j++)
                     {
-                        theta = (float)j * 2 * MathHelper.Pi / segments;
+                        theta = j * 2 * MathHelper.Pi / segments;
                         vertices[i][j] = new VertexPositionColor(new Vector3((float)(shape.Position.X + System.Math.Cos(theta) * radius), (float)(shape.Position.Y + System.Math.Sin(theta) * radius), 0), Color.GreenYellow);
                     }
 

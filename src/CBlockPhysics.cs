@@ -96,12 +96,12 @@ namespace Lucid0
         {
             if (IsRevJoint)
             {
-                ((Game as LucidGame).Physics.World).RemoveJoint(revJoint);
+                (Game as LucidGame).Physics.World.RemoveJoint(revJoint);
                 CreateJoint();
             }
             else if (IsPrisJoint)
             {
-                ((Game as LucidGame).Physics.World).RemoveJoint(prisJoint);
+                (Game as LucidGame).Physics.World.RemoveJoint(prisJoint);
                 CreateJoint();
             }
         }

@@ -53,7 +53,7 @@ namespace Lucid0
 
         public void BodyAdded(Body body)
         {
-            debugViews.Add(new BodyDebugView(body as Body, Color.Green, spriteBatch, basicEffect, game));
+            debugViews.Add(new BodyDebugView(body, Color.Green, spriteBatch, basicEffect, game));
         }
         public void BodyRemoved(Body body)
         {

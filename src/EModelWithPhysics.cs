@@ -47,7 +47,7 @@ namespace Lucid0
             model.IsEdited = IsEdited;
             model.Scale(scale);
 
-            physics = new CBlockPhysics(vertices, bodyType, game,(float) mass);
+            physics = new CBlockPhysics(vertices, bodyType, game, mass);
             physics.AttachPosition(position);
 
             addComponent(model);
@@ -69,7 +69,7 @@ namespace Lucid0
             model.IsEdited = IsEdited;
          
 
-            physics = new CBlockPhysics(vertices, bodyType, game, (float)mass);
+            physics = new CBlockPhysics(vertices, bodyType, game, mass);
             physics.AttachPosition(position);
 
             addComponent(model);

@@ -188,7 +188,7 @@ namespace Lucid0
                 cAnimatedModel.StartAnimation((int)Animations.IDLE);
             //padání z běhu
             else
-                cAnimatedModel.StartAnimation((int)Animations.RUN); ;
+                cAnimatedModel.StartAnimation((int)Animations.RUN);
         }
 
         /// <summary>

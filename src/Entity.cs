@@ -51,7 +51,7 @@ namespace Lucid0
 
         public void addComponent(IGameComponent component)
         {
-            components.Add((component));
+            components.Add(component);
         }
 
         public virtual void Update(GameTime gameTime)

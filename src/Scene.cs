@@ -48,7 +48,7 @@ namespace Lucid0
 
             // The aspect ratio comes from the viewport at construction and is not updated on later
             // resizes. An 800x600 viewport gives 1.333.
-            float aspectRatio = (float)game.GraphicsDevice.Viewport.Width / (float)game.GraphicsDevice.Viewport.Height;
+            float aspectRatio = (float)game.GraphicsDevice.Viewport.Width / game.GraphicsDevice.Viewport.Height;
             // 45° vertical field of view with near plane 0.01 and far plane 5000. The very small
             // near plane lowers depth precision.
             projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), aspectRatio, 0.01f, 5000);
