@@ -96,7 +96,6 @@ namespace Lucid0
         
             Matrix[] boneTransforms = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(boneTransforms);
-            int meshNr = 0;      
             Effect tmpeffect;
             foreach (ModelMesh mesh in model.Meshes)
             {
@@ -126,7 +125,6 @@ namespace Lucid0
 
                     part.Effect = tmpeffect;
                 }
-                meshNr++;
             }
             
             base.Draw(gameTime);

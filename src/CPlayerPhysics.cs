@@ -39,7 +39,6 @@ namespace Lucid0
 		public bool IsJumping { get { return !ableToJump; } }
 
 		public Body LegsBody { get { return legsBody; } }
-		public Body Body { get { return body; } }
 
 		public CPlayerPhysics
 			( Game game
@@ -154,13 +153,13 @@ namespace Lucid0
 		}
 
 		public void MoveLeft()
-		{	if (!ableToJump == true)
+		{	if (!ableToJump)
 			{	body.ApplyLinearImpulse(new Vector2(-0.04f, 0)); // sbase jednotku
 			}
 		}
 
 		public void MoveRight()
-		{	if (!ableToJump == true)
+		{	if (!ableToJump)
 			{
 				body.ApplyLinearImpulse(new Vector2(0.04f, 0));
 			}
@@ -213,9 +212,7 @@ namespace Lucid0
 		}
 
 		void legsDamageByPhysics(Fixture f1, Fixture f2, float damageIndex)
-		{	float legsSqMag = f1.Body.LinearVelocity.LengthSquared();
-			float otherSqMag = f2.Body.LinearVelocity.LengthSquared();
-			// The sum of both squared speeds is compared with the threshold, e.g. speeds 10 and 7
+		{	// The sum of both squared speeds is compared with the threshold, e.g. speeds 10 and 7
 			// give 100+49=149 > 145, which deals damage.
 			if (f1.Body.LinearVelocity.LengthSquared() + f2.Body.LinearVelocity.LengthSquared() > damageIndex)
 			{
@@ -225,10 +222,7 @@ namespace Lucid0
 		}
 
 		void bodyDamageByPhysics(Fixture f1, Fixture f2, float damageIndex)
-		{	float f1VelLength = f1.Body.LinearVelocity.LengthSquared();
-			float f2VelLength = f2.Body.LinearVelocity.LengthSquared();
-
-			Fixture playerFix; // the player
+		{	Fixture playerFix; // the player
 			Fixture otherFix;
 
 			if (f1.Body.UserData != null && f1.Body.UserData.ToString() == "player")

@@ -44,7 +44,6 @@ namespace Lucid0
            
             #region BACKGROUND
             Entity background = new Entity("test sprite", Game);
-            Position backgroundPos = new Position(0, 15, -20);
             // Base height for the background layers. Each layer adds its own offset; the sky sits
             // at -25 + 60 = 35. Layers further back (more negative Z) are drawn larger, so they
             // still fill the view.
