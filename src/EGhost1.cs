@@ -107,11 +107,11 @@ namespace Lucid0
             if (cGhostPhysics.IsLeftDirection)
             {
                 // Rotations of 3π/2 and π/2 turn the model to face left or right.
-                cAnimatedModel.YRotation = 3f / 2f * (float)Math.PI;
+                cAnimatedModel.YRotation = 3 * MathHelper.PiOver2;
             }
             else
             {
-                cAnimatedModel.YRotation = 1f / 2f * (float)Math.PI;
+                cAnimatedModel.YRotation = MathHelper.PiOver2;
             }
         }
 

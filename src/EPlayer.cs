@@ -70,7 +70,7 @@ namespace Lucid0
                                        };
             // The order of names must match the Animations enum, because animations are started by
             // casting that enum to an index.
-            cAnimatedModel = new CAnimatedModel(Game, "main_char_ANIMATIONS", animationModels, 7);
+            cAnimatedModel = new CAnimatedModel(Game, "main_char_ANIMATIONS", animationModels, (int)Animations.IDLE);
             cAnimatedModel.Color = Color.Orange;
             cAnimatedModel.AttachPosition(position);
             cAnimatedModel.Scale = 0.04f;
