@@ -121,12 +121,12 @@ namespace Lucid0
         {
             if(body != null)
             {
-               Vector2 newVelocity = new Vector2();
-               newVelocity.X = -body.LinearVelocity.X * body.Mass;
-               newVelocity.Y = -body.LinearVelocity.Y * body.Mass;
+               Vector2 impulse = new Vector2();
+               impulse.X = -body.LinearVelocity.X * body.Mass;
+               impulse.Y = -body.LinearVelocity.Y * body.Mass;
 
                // The impulse is minus the momentum, so the body stops whatever its mass.
-               body.ApplyLinearImpulse(newVelocity);
+               body.ApplyLinearImpulse(impulse);
             }
         }
 

@@ -263,8 +263,8 @@ namespace Lucid0
 				TriggerHandler.Broadcast(t);
 			}
 
-			// The bear body goes with the trigger, presumably so the handler can remove the right
-			// bear.
+			// The bear body goes with the trigger, so each bear's handler can tell whether it was
+			// the one picked.
 			if (f1.Body.UserData != null  && f1.Body.UserData.ToString() == "bear")
 			{	
 				Trigger trigger = new Trigger(this, TriggerType.BearPicked, f1.Body);

@@ -13,14 +13,14 @@ namespace Lucid0
         double lastTime;
         Random random;
 
-        public EClouds(int startNumberodClouds, String name, Game game)
+        public EClouds(int startNumberOfClouds, String name, Game game)
             : base(name,game)
         {
-            // Not used by the code shown here.
+            // Never read.
             generateTime = 1.0f;
             random = new Random();
 
-            for (int i = 0; i < startNumberodClouds; i++)
+            for (int i = 0; i < startNumberOfClouds; i++)
             {
                 createCloud();
             }

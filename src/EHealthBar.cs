@@ -44,7 +44,7 @@ namespace Lucid0
             }
 
             // The health value arrives as the event argument and has to be an int.
-            TriggerHandler.Subscribe(TriggerType.HealthChanged, new TriggerHandler.triggerDelegate(textChange));
+            TriggerHandler.Subscribe(TriggerType.HealthChanged, new TriggerHandler.triggerDelegate(healthChanged));
         }
 
 
@@ -52,7 +52,7 @@ namespace Lucid0
         /// Swaps only the slots between the old and new count; e.g. from 3 to 1 hides slots 2 and
         /// 1. A value outside 0..maxLifes indexes past the lists.
         /// </summary>
-        private void textChange(object sender, object args)
+        private void healthChanged(object sender, object args)
         {
             int newValue = (int)args;
             

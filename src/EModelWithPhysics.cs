@@ -113,8 +113,8 @@ namespace Lucid0
             model.IsEdited = IsEdited;
 
 
-            // Passes the joint distance, speed and force, then the default mass -1 and a trailing
-            // 5.
+            // Passes the joint distance, speed and force, then mass -1, which keeps the shapes'
+            // mass, and friction 5.
             physics = new CBlockPhysics(vertices, BodyType.Dynamic, game, distance, speed,force, -1,5);
             physics.AttachPosition(position);
 

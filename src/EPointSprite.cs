@@ -65,14 +65,14 @@ namespace Lucid0
         {
             position.Rotation += rotateConstant;
 
-            base.MoveRight();
+            base.RotateLeft();
         }
 
         public override void RotateRight()
         {
             position.Rotation -= rotateConstant;
 
-            base.MoveRight();
+            base.RotateRight();
         }
 
 

@@ -19,7 +19,7 @@ namespace Lucid0
         {
             this.game = game;
 
-            // These defaults are only stored; nothing shown applies them to the device.
+            // LucidGame.Update copies the screen size and fullscreen flag to the device.
             screenWidth = 800;
             screenHeight = 600;
 

@@ -5,18 +5,18 @@ namespace Lucid0
     /// </summary>
     public class TriggerEvent
     {
-        private event TriggerHandler.triggerDelegate o;
+        private event TriggerHandler.triggerDelegate subscribers;
         public event TriggerHandler.triggerDelegate triggerEvent
         {
-            add { o += value; }
-            remove { o -= value; }
+            add { subscribers += value; }
+            remove { subscribers -= value; }
         }
 
         public void Fire(object sender, object args)
         {
             // Nothing happens once no one is still subscribed.
-            if (o != null)
-                o(sender, args);
+            if (subscribers != null)
+                subscribers(sender, args);
         }
     }
 }
