@@ -306,16 +306,12 @@ namespace Lucid0
 			{	IsLeftDirection = true;
 				// Turning rebuilds both bodies, because the outline and sensor side are fixed when
 				// Create runs.
-				Destroy();
-				Create();
-				AttachPhysPosition(position);
+				ReCreate();
 				GoLeft();
 			}
 			else
 			{	IsLeftDirection = false;
-				Destroy();
-				Create();
-				AttachPhysPosition(position);
+				ReCreate();
 				GoRight();
 			}
 		}
