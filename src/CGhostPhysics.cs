@@ -121,12 +121,8 @@ namespace Lucid0
         {
             if(body != null)
             {
-               Vector2 impulse = new Vector2();
-               impulse.X = -body.LinearVelocity.X * body.Mass;
-               impulse.Y = -body.LinearVelocity.Y * body.Mass;
-
                // The impulse is minus the momentum, so the body stops whatever its mass.
-               body.ApplyLinearImpulse(impulse);
+               body.ApplyLinearImpulse(-body.LinearVelocity * body.Mass);
             }
         }
 
