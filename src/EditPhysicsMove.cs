@@ -36,12 +36,14 @@ namespace Lucid0
         /// </summary>
         public static void SetPosition(CPhysics cPhysics, Body mainBody, float x, float y, float rotation)
         {
+            if (mainBody == null)
+                return;
             // mainBody's place before the move, read once, since mainBody may move before the others.
-            Vector2 mainPosition = mainBody != null ? mainBody.Position : Vector2.Zero;
-            float mainRotation = mainBody != null ? mainBody.Rotation : 0;
+            Vector2 mainPosition = mainBody.Position;
+            float mainRotation = mainBody.Rotation;
             foreach (var body in cPhysics.GetBodies())
             {
-                if (body != null && mainBody != null)
+                if (body != null)
                 {
                     body.SetTransform(new Vector2(body.Position.X + x - mainPosition.X, body.Position.Y + y - mainPosition.Y), body.Rotation + rotation - mainRotation);
                 }
